@@ -1,0 +1,12 @@
+/// <summary>
+/// Declaration order fixes each state's integer value.
+/// </summary>
+public enum GameState
+{
+    Menu,
+    Select,
+    Shop,
+    Game,
+    Pause,
+    Finish
+}
