@@ -88,6 +88,11 @@ public static class Program {
 		foreach (ZombieController z in Characters(ZombieController.Zombies)) {
 			text.AppendLine("  zombie " + Get(z, "state") + " health " + Get(z, "health") + At(z));
 		}
+		List<string> effects = new List<string>();
+		foreach (GameObject go in Host.Objects) {
+			if (go.transform.parent == null && go.CompareTag("Untagged") && go.name.EndsWith("(Clone)")) effects.Add(go.name.Replace("(Clone)", ""));
+		}
+		if (effects.Count > 0) text.AppendLine("effects: " + string.Join(", ", effects));
 		if (Host.Sounds.Count > 0) text.AppendLine("sounds: " + string.Join(", ", Host.Sounds));
 		foreach (string message in Host.Log) text.AppendLine("log: " + message);
 		Host.Sounds.Clear();

@@ -268,10 +268,11 @@ public static class Scene {
 
 		GameObject finish = Menus[5] = Panel("Finish menu", true);
 		finish.AddComponent<UITweener>().duration = 0.5f;
-		GameObject bar = Make("level bar", finish);
+		UISprite bar = Make("level bar", finish).AddComponent<UISprite>();
+		bar.fillAmount = 0;
 		Add<UIFinishMenu>(finish, "scoreLabel", Label(finish, "score"), "shareScoreLabel", Label(finish, "share score"),
 			"moneyLabel", Label(finish, "money"), "levelLabel", Label(finish, "level"), "expLabel", Label(finish, "exp"),
-			"levelSlider", bar.AddComponent<UISprite>());
+			"levelSlider", bar);
 		Tap(finish, "share", () => finish.GetComponent<UIFinishMenu>().ShareResults());
 		Tap(finish, "menu", () => Gui.showMainMenu());
 	}

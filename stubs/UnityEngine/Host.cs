@@ -27,6 +27,7 @@ namespace UnityEngine {
 		public static readonly List<string> Icons = new List<string>();
 
 		public static bool QuitRequested { get { return quit; } }
+		public static GameObject[] Objects { get { return objects.ToArray(); } }
 
 		// A fresh play session: empty scene, time 0, seeded Random, prefs read from the file, and the
 		// static fields of the game's scripts back to their defaults, as Unity's domain reload does.

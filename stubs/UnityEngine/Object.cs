@@ -29,31 +29,38 @@ namespace UnityEngine {
 		}
 
 		public static T Instantiate<T>(T original) where T : Object {
-			return (T)Clone(original);
+			GameObject go = original as GameObject;
+			return go != null ? (T)(Object)Clone(go, go.transform.position, go.transform.rotation) : (T)Clone(original);
 		}
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
-			T copy = (T)Clone(original);
-			Transform t = (copy as GameObject).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return copy;
+			return (T)(Object)Clone(original as GameObject, position, rotation);
 		}
 
 		// Clones a hierarchy or an asset; fields Unity serializes are copied and references into
-		// the original's hierarchy are pointed at the clone's parts. A cloned hierarchy is woken
-		// once its fields are set, as Unity does.
-		static Object Clone(Object original) {
+		// the original's hierarchy are pointed at the clone's parts. A cloned hierarchy is placed
+		// and woken once its fields are set, as Unity does.
+		static GameObject Clone(GameObject original, Vector3 position, Quaternion rotation) {
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-			GameObject go = original as GameObject;
-			Object copy = go != null ? go.CloneTree(map) : (Object)Activator.CreateInstance(original.GetType());
-			if (go == null) map[original] = copy;
+			GameObject copy = original.CloneTree(map);
+			Copy(original, copy, map);
+			copy.transform.position = position;
+			copy.transform.rotation = rotation;
+			Host.Refresh(copy);
+			return copy;
+		}
+
+		static Object Clone(Object original) {
+			Object copy = (Object)Activator.CreateInstance(original.GetType());
+			Copy(original, copy, new Dictionary<Object, Object> { { original, copy } });
+			return copy;
+		}
+
+		static void Copy(Object original, Object copy, Dictionary<Object, Object> map) {
 			foreach (KeyValuePair<Object, Object> pair in map) {
 				if (!(pair.Key is Transform || pair.Key is GameObject)) CopyFields(pair.Key, pair.Value, map);
 			}
 			copy.name = original.name + "(Clone)";
-			if (go != null) Host.Refresh((GameObject)copy);
-			return copy;
 		}
 
 		static void CopyFields(Object from, Object to, Dictionary<Object, Object> map) {
