@@ -66,7 +66,7 @@ public class UIFinishMenu : MonoBehaviour
 
 		this.levelValue = this.currExpValue / this.nextExpValue;
 		this.levelLabel.text = this.level.ToString();
-		this.levelSlider.fillAmount = Mathf.Lerp(0.0f, this.levelValue, Time.deltaTime);
+		this.levelSlider.fillAmount = Mathf.Lerp(this.levelSlider.fillAmount, this.levelValue, Time.deltaTime * this.adjustSpeed);
 
 		this.shareScoreLabel.text = this.score.ToString();
 	}

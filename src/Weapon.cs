@@ -65,7 +65,7 @@ public class Weapon : MonoBehaviour
 
     public void shoot()
     {
-        Vector3 target = bulletSocket.forward;
+        Vector3 target = bulletSocket.position + bulletSocket.forward;
         shoot(target);
     }
 

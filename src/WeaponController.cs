@@ -264,11 +264,11 @@ public class WeaponController : MonoBehaviour
 			if (randomValue <= currentValue)
 			{
 				Debug.LogFormat("===== Select {0} weapon by 'RatedWeapon' with {1}/{2} percents =====", enableWeapons[i].type, randomValue, currentValue);
-				return (i);
+				return (Array.IndexOf(instantiate.weapons, enableWeapons[i]));
 			}
 		}
 		
-		return (enableWeapons.Length-1);
+		return (Array.IndexOf(instantiate.weapons, enableWeapons[enableWeapons.Length-1]));
 	}
 
 	private void loadData()
