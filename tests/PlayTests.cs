@@ -72,6 +72,8 @@ public class PlayTests : Session {
 		Play();
 		Run("tap add", "tap add", "tap add", "tap add");
 		Assert.Equal("work is not on screen", Run("tap work"));
+		Scene.Level.releaseCharacters();
+		Assert.Equal(0, LevelController.GetMoneyCount());
 		Run("tap add", "wait 0.1");
 		string hud = Run("show");
 		Assert.Contains("workers: 6/6\n  helpers: 0\n", hud);

@@ -153,7 +153,7 @@ namespace UnityEngine {
 		static System.Random generator = new System.Random(0);
 
 		public static void InitState(int seed) { generator = new System.Random(seed); }
-		public static float value { get { return (float)generator.NextDouble(); } }
+		public static float value { get { return (float)(generator.Next() / (double)(int.MaxValue - 1)); } }
 		public static float Range(float min, float max) { return min + (max - min) * value; }
 		public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
 	}
