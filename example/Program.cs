@@ -94,7 +94,7 @@ public static class Program {
 		}
 		if (effects.Count > 0) text.AppendLine("effects: " + string.Join(", ", effects));
 		if (Host.Sounds.Count > 0) text.AppendLine("sounds: " + string.Join(", ", Host.Sounds));
-		foreach (string message in Host.Log) text.AppendLine("log: " + message);
+		foreach (string message in Host.Log) text.AppendLine(message);
 		Host.Sounds.Clear();
 		Host.Log.Clear();
 		return text.ToString().TrimEnd();

@@ -103,11 +103,12 @@ public class PlayTests : Session {
 	[Fact]
 	public void ShareSendsTheScoreThroughAnAndroidSendIntent() {
 		StringWriter console = new StringWriter();
+		TextWriter standard = System.Console.Out;
 		System.Console.SetOut(console);
-		Run("tap shop", "tap back");
-		typeof(LevelController).GetMethod("AdjustScoreCount").Invoke(null, new object[] { 120 });
+		LevelController.AdjustScoreCount(120);
 		Scene.Gui.showFinishMenu();
 		Run("tap share");
+		System.Console.SetOut(standard);
 		Assert.Equal("android.app.Activity started android.content.Intent [setAction android.intent.action.SEND, setType text/plain, putExtra android.intent.extra.TEXT = My score: 120]", console.ToString().Trim());
 	}
 }

@@ -18,7 +18,7 @@ public class RuleTests : Session {
 		Assert.True(WeaponController.BuyWeapon("Uzi").isEnable);
 		Assert.Equal(WeaponType.Uzi, WeaponController.SelectWeapon("Uzi").type);
 		Assert.Null(WeaponController.SelectWeapon("Laser"));
-		Assert.Contains("ERROR ERROR: Can't find Laser weapon.", Host.Log);
+		Assert.Contains("error: ERROR: Can't find Laser weapon.", Host.Log);
 		Assert.True(SceneController.SelectScene("Forest").scene.activeSelf);
 		Assert.Null(SceneController.SelectScene("Moon"));
 		Assert.Equal(BonusType.Shield, BonusController.GetBonusByName("Shield").type);

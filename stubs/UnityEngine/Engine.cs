@@ -158,8 +158,8 @@ namespace UnityEngine {
 	}
 
 	public class Debug {
-		public static void Log(object message) { Host.Log.Add(message.ToString()); }
-		public static void LogError(object message) { Host.Log.Add("ERROR " + message); }
+		public static void Log(object message) { Host.Log.Add("log: " + message); }
+		public static void LogError(object message) { Host.Log.Add("error: " + message); }
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 	}
