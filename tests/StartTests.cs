@@ -12,6 +12,7 @@ public class StartTests : Session {
 		Assert.Single(PersonController.Characters);
 		Assert.InRange(Vector3.Distance(Scene.Level.targetPoints[0].transform.position, Guard().transform.position), 0, 0.1f);
 		Assert.Equal("Shootgun", Guard().weapon.name);
+		Assert.Equal(1, Guard().GetComponent<Animator>().GetFloat("Weapon"));
 		Assert.Equal(new[] { "Shootgun" }, Guard().weapons.Where(w => w.gameObject.activeSelf).Select(w => w.name));
 	}
 
