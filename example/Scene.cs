@@ -17,13 +17,13 @@ public static class Scene {
 	public static GameController Game;
 	public static GUIController Gui;
 	public static LevelController Level;
-	public static Camera WorldCamera, UICamera, MapCamera;
+	public static Camera WorldCamera, MapCamera;
 	public static Light SpotLight;
 	public static River River;
 	public static GameObject[] Menus;
-	public static GameObject Prefabs;
 
-	static GameObject uiRoot;
+	static GameObject uiRoot, prefabs;
+	static Camera uiCamera;
 	static int slot;
 
 	// fireRate, bulletSpread, bulletSpeed, bulletDamage, bulletTargets, bulletsCount, bulletOrder
@@ -35,16 +35,16 @@ public static class Scene {
 	public static void Build(string prefsPath, int seed) {
 		Host.NewSession(prefsPath, seed, typeof(GameController).Assembly);
 		Buttons.Clear();
-		Prefabs = Make("Prefabs");
-		Prefabs.SetActive(false);
+		prefabs = Make("Prefabs");
+		prefabs.SetActive(false);
 
 		WorldCamera = Make("Main Camera", null, 0, 14, -14).AddComponent<Camera>();
 		WorldCamera.transform.rotation = Quaternion.Euler(45, 0, 0);
 		WorldCamera.gameObject.tag = "MainCamera";
 		uiRoot = Make("UI Root", null, 0, -1000, 0);
-		UICamera = Make("UI Camera", uiRoot, 0, 0, -100).AddComponent<Camera>();
-		UICamera.orthographic = true;
-		UICamera.orthographicSize = 300;
+		uiCamera = Make("UI Camera", uiRoot, 0, 0, -100).AddComponent<Camera>();
+		uiCamera.orthographic = true;
+		uiCamera.orthographicSize = 300;
 		Box(Make("Ground"), new Vector3(0, -0.5f, 0), new Vector3(200, 1, 200));
 		SpotLight = Make("Spot Light", null, 0, 12, 0).AddComponent<Light>();
 		SpotLight.spotAngle = 40;
@@ -52,7 +52,7 @@ public static class Scene {
 		River = Add<River>(riverObject, "renderer", riverObject.AddComponent<Renderer>(), "offsetSpeed", new Vector2(0.1f, 0));
 
 		Mesh quad = new Mesh { name = "Quad", vertices = new[] { new Vector3(-0.5f, -0.5f, 0), new Vector3(0.5f, -0.5f, 0), new Vector3(-0.5f, 0.5f, 0), new Vector3(0.5f, 0.5f, 0) } };
-		GameObject sparks = Make("Sparks", Prefabs);
+		GameObject sparks = Make("Sparks", prefabs);
 		sparks.AddComponent<ParticleSystem>();
 		Add<WFX_Demo_DeleteAfterDelay>(sparks, "delay", 1.5f);
 		GameObject spin = Make("Spin", sparks);
@@ -64,21 +64,21 @@ public static class Scene {
 		Box(wall, Vector3.zero, new Vector3(12, 4, 0.5f));
 		Add<WFX_Demo_Wall>(wall, "demo", demo);
 
-		GameObject explosion = Make("Explosion", Prefabs);
+		GameObject explosion = Make("Explosion", prefabs);
 		explosion.AddComponent<ParticleSystem>().duration = 0.8f;
 		explosion.AddComponent<WFX_AutoDestructShuriken>();
 		explosion.AddComponent<WFX_LightFlicker>();
-		GameObject bullet = Make("Bullet", Prefabs);
+		GameObject bullet = Make("Bullet", prefabs);
 		bullet.layer = 2;
 		bullet.AddComponent<Bullet>().GetComponent<Rigidbody>().useGravity = false;
-		GameObject shell = Make("Shell", Prefabs);
+		GameObject shell = Make("Shell", prefabs);
 		shell.layer = 2;
 		shell.AddComponent<Shell>().GetComponent<BoxCollider>().size = new Vector3(0.05f, 0.05f, 0.1f);
 
 		AudioClip jam = Clip("Jam", 0.2f), scream = Clip("Scream", 1);
 		string[] names = Enum.GetNames(typeof(WeaponType));
 		for (int i = 0; i < names.Length; i++) {
-			GameObject guard = Make(names[i], Prefabs);
+			GameObject guard = Make(names[i], prefabs);
 			guard.tag = "Character";
 			guard.AddComponent<Animator>();
 			guard.AddComponent<Renderer>().bounds = new Bounds(Vector3.zero, new Vector3(0.8f, 1.8f, 0.8f));
@@ -103,7 +103,7 @@ public static class Scene {
 			Host.AddResource("Prefabs/Characters/" + names[i], guard);
 		}
 		GameObject[] enemies = { Kidnapper("Kidnapper", 1, 10), Kidnapper("Brute", 2, 20) };
-		GameObject zombie = Make("Zombie", Prefabs);
+		GameObject zombie = Make("Zombie", prefabs);
 		zombie.tag = "Zombie";
 		zombie.AddComponent<Animator>().AddEvent("Attack", 0.5f, "attackTarget");
 		Box(zombie, new Vector3(0, 0.75f, 0), new Vector3(1, 2.5f, 1));
@@ -123,7 +123,7 @@ public static class Scene {
 		Level = Add<LevelController>(Controller("Level", controllers), "charactersNames", names, "enemiesPrefabs", enemies,
 			"zombiesPrefabs", new[] { zombie }, "targetPoints", targets, "spawnPoints", spawns, "sceneLight", SpotLight);
 		BuildMenus();
-		Gui = Add<GUIController>(gui, "worldCamera", WorldCamera, "uiCamera", UICamera,
+		Gui = Add<GUIController>(gui, "worldCamera", WorldCamera, "uiCamera", uiCamera,
 			"MainMenu", Menus[0], "SelectMenu", Menus[1], "ShopMenu", Menus[2], "GameMenu", Menus[3], "PauseMenu", Menus[4], "FinishMenu", Menus[5]);
 		Game = Controller("Game", controllers).AddComponent<GameController>();
 		Add<WeaponController>(Controller("Weapons", controllers), "weapons", new[] {
@@ -152,7 +152,7 @@ public static class Scene {
 		MapCamera = Make("Map Camera", null, 0, 30, 0).AddComponent<Camera>();
 		MapCamera.transform.rotation = Quaternion.Euler(90, 0, 0);
 		MapCamera.orthographic = true;
-		Add<UIViewport>(MapCamera.gameObject, "sourceCamera", UICamera, "fullSize", 40.0f,
+		Add<UIViewport>(MapCamera.gameObject, "sourceCamera", uiCamera, "fullSize", 40.0f,
 			"topLeft", Make("Map Top Left", Menus[3], 220, 280, 0).transform, "bottomRight", Make("Map Bottom Right", Menus[3], 380, 130, 0).transform);
 
 		foreach (GameObject controller in controllers) controller.SetActive(true);
@@ -162,7 +162,7 @@ public static class Scene {
 	}
 
 	static GameObject Kidnapper(string name, int health, int money) {
-		GameObject enemy = Make(name, Prefabs);
+		GameObject enemy = Make(name, prefabs);
 		enemy.tag = "Enemy";
 		enemy.AddComponent<Animator>();
 		Box(enemy, new Vector3(0, 0.75f, 0), new Vector3(1, 2.5f, 1));
