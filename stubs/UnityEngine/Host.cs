@@ -78,10 +78,12 @@ namespace UnityEngine {
 			Frame();
 		}
 
-		// The editor's scene view: every active script draws its gizmos.
+		// The editor's scene view: every active script draws its gizmos; none is started for it.
 		public static void DrawGizmos() {
 			Icons.Clear();
-			Each("OnDrawGizmos");
+			foreach (MonoBehaviour mb in Components<MonoBehaviour>()) {
+				if (mb.live) Send(mb, "OnDrawGizmos");
+			}
 		}
 
 		public static void Frame() {
@@ -155,13 +157,12 @@ namespace UnityEngine {
 		}
 
 		// Unity logs what a script throws and goes on with the frame.
-		static object Send(MonoBehaviour mb, string message) {
+		static void Send(MonoBehaviour mb, string message) {
 			MethodInfo m = Method(mb.GetType(), message);
 			try {
-				return m == null ? null : m.Invoke(mb, null);
+				if (m != null) m.Invoke(mb, null);
 			} catch (TargetInvocationException e) {
 				Debug.LogError(e.InnerException);
-				return null;
 			}
 		}
 
