@@ -131,7 +131,7 @@ namespace UnityEngine {
 
 		static void Each(string message) {
 			foreach (MonoBehaviour mb in Components<MonoBehaviour>()) {
-				if (!mb.live || !mb.gameObject.activeInHierarchy) continue;
+				if (!mb.live) continue;
 				if (!mb.started) {
 					mb.started = true;
 					Send(mb, "Start");
