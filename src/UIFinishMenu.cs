@@ -56,13 +56,13 @@ public class UIFinishMenu : MonoBehaviour
 	void FixedUpdate ()
 	{
 		this.scoreValue = Mathf.Lerp(this.scoreValue, this.score, Time.deltaTime * this.adjustSpeed);
-		this.scoreLabel.text = ((int)this.scoreValue).ToString();
+		this.scoreLabel.text = Mathf.RoundToInt(this.scoreValue).ToString();
 
 		this.moneyValue = Mathf.Lerp(this.moneyValue, this.money, Time.deltaTime * this.adjustSpeed);
-		this.moneyLabel.text = ((int)this.moneyValue).ToString();
+		this.moneyLabel.text = Mathf.RoundToInt(this.moneyValue).ToString();
 
 		this.expValue = Mathf.Lerp(this.expValue, this.exp, Time.deltaTime * this.adjustSpeed);
-		this.expLabel.text = ((int)this.expValue).ToString();
+		this.expLabel.text = Mathf.RoundToInt(this.expValue).ToString();
 
 		this.levelValue = this.currExpValue / this.nextExpValue;
 		this.levelLabel.text = this.level.ToString();

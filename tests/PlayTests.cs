@@ -95,7 +95,7 @@ public class PlayTests : Session {
 		Assert.Equal(new[] { 100, 15 }, new[] { GameController.GetScore(), GameController.GetMoney() });
 		Assert.Equal(60, GameController.GetExperience());
 		Run("wait 5");
-		Assert.StartsWith("Finish menu (fade 1.00)\n  sprite level bar 0.50\n  score: 99\n  share score: 100\n  money: 9\n  level: 0\n  exp: 9", Run("show"));
+		Assert.StartsWith("Finish menu (fade 1.00)\n  sprite level bar 0.50\n  score: 100\n  share score: 100\n  money: 10\n  level: 0\n  exp: 10", Run("show"));
 		Restart();
 		Assert.Equal(100, GameController.GetScore());
 	}

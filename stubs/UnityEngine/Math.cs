@@ -147,6 +147,7 @@ namespace UnityEngine {
 		public const float Rad2Deg = (float)(180 / Math.PI);
 
 		public static float Lerp(float a, float b, float t) { t = Math.Clamp(t, 0, 1); return a + (b - a) * t; }
+		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 	}
 
 	public static class Random {
