@@ -57,7 +57,7 @@ public class GUIController : MonoBehaviour {
 	public static Vector3 FromUIToScreen(Vector3 position) {
 		if(instantiate == null) return Vector3.zero;
 		
-		var point = instantiate.uiCamera.ScreenToViewportPoint(position);
+		var point = instantiate.uiCamera.WorldToViewportPoint(position);
 		return instantiate.worldCamera.ViewportToScreenPoint(point);
 	}
 

@@ -12,7 +12,7 @@ public class RuleTests : Session {
 		Assert.Equal(0, Vector3.Distance(world, GUIController.FromUIToWorld(ui)), 3);
 		Assert.Equal(0, Vector3.Distance(world, GUIController.FromScreenToWorld(screen)), 3);
 		Assert.Equal(0, Vector3.Distance(ui, GUIController.FromScreenToUI(screen)), 3);
-		Assert.Equal(0, Vector3.Distance(screen, GUIController.FromUIToScreen(screen)), 3);
+		Assert.Equal(0, Vector3.Distance(screen, GUIController.FromUIToScreen(ui)), 3);
 		Assert.Same(Scene.Menus[0], GUIController.UIHoveredObject());
 
 		Assert.True(WeaponController.BuyWeapon("Uzi").isEnable);
