@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 
@@ -77,7 +78,8 @@ public static class Program {
 		foreach (GameObject menu in Scene.Menus) {
 			if (menu.activeInHierarchy) Widgets(menu, "", text);
 		}
-		text.AppendLine("world: spot angle " + Scene.SpotLight.spotAngle.ToString("0.0", CultureInfo.InvariantCulture)
+		text.AppendLine("world: location " + string.Join(", ", Scene.Locations.Where(l => l.activeSelf).Select(l => l.name))
+			+ ", spot angle " + Scene.SpotLight.spotAngle.ToString("0.0", CultureInfo.InvariantCulture)
 			+ (Scene.MapCamera.enabled ? ", map camera on at " + Scene.MapCamera.rect : ""));
 		foreach (PersonController p in Characters(PersonController.Characters)) {
 			text.AppendLine("  guard " + p.weapon.name + " " + p.state + At(p));

@@ -20,7 +20,7 @@ public static class Scene {
 	public static Camera WorldCamera, MapCamera;
 	public static Light SpotLight;
 	public static River River;
-	public static GameObject[] Menus;
+	public static GameObject[] Menus, Locations;
 
 	static GameObject uiRoot, prefabs;
 	static Camera uiCamera;
@@ -113,7 +113,7 @@ public static class Scene {
 		for (int i = 0; i < targets.Length; i++) targets[i] = Make("Target", null, ((i + 1) % 3 - 1) * 2.5f, 0, i / 3 * -2.5f).AddComponent<Target>();
 		Spawn[] spawns = new Spawn[4];
 		for (int i = 0; i < spawns.Length; i++) spawns[i] = Make("Spawn", null, i % 2 * 28 - 14, 0, i / 2 * -18 + 10).AddComponent<Spawn>();
-		GameObject[] locations = { Make("Camp"), Make("Forest"), Make("City") };
+		GameObject[] locations = Locations = new[] { Make("Camp"), Make("Forest"), Make("City") };
 		foreach (GameObject location in locations) location.SetActive(false);
 
 		// The GUI object comes first and the level object next: the finish screen then reads the

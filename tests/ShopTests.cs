@@ -60,6 +60,7 @@ public class ShopTests : Session {
 		Run("tap shop", "tap locations", "tap select-City");
 		Assert.Contains("[select-City]\n        select: Selected", Run("show"));
 		Assert.Equal(new[] { false, false, true }, System.Array.ConvertAll(SceneItems(), s => s.scene.activeSelf));
+		Assert.Contains("world: location City,", Run("show"));
 		Restart();
 		Assert.Equal(new[] { false, false, true }, System.Array.ConvertAll(SceneItems(), s => s.scene.activeSelf));
 		Assert.Equal("City", SceneController.GetSelectedScene().label);
