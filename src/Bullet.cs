@@ -38,6 +38,7 @@ public class Bullet : MonoBehaviour
 		
 		Ray ray = new Ray (transform.position, transform.forward);
 		RaycastHit[] hits = Physics.RaycastAll (ray, Mathf.Infinity);
+		System.Array.Sort (hits, (a, b) => a.distance.CompareTo (b.distance));
 
 		int count = 0;
 		bool isHit = false;

@@ -7,12 +7,13 @@ public class PlayTests : Session {
 	[Fact]
 	public void AClickMakesTheReadyGuardFireAndAKillPaysWhileFiringTooSoonJams() {
 		Play();
-		EnemyController enemy = Kidnapper(Guard().transform.position.x, 8);
+		EnemyController behind = Kidnapper(Guard().transform.position.x, 12), enemy = Kidnapper(Guard().transform.position.x, 8);
 		Run("wait 0.5");
 		Host.Sounds.Clear();
 		ClickOn(enemy);
 		Run("wait 0.3");
 		Assert.True(enemy.isDead);
+		Assert.False(behind.isDead);
 		Assert.Equal(new[] { 10, 100, 10 }, new[] { LevelController.GetMoneyCount(), LevelController.GetScoreCount(), LevelController.GetExpCount() });
 		Assert.Equal(new[] { "Pistol shot", "Enemy scream" }, Host.Sounds.Take(2));
 		Assert.True(Guard().transform.forward.z > 0.99f);

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): colliders, raycasts and rigidbodies as the game's
 // scripts use them. Boxes are axis-aligned; a ray that starts inside a box does not hit it.
+// RaycastAll gives its hits in no set order, as Unity's does (here, the colliders' order).
 using System;
 using System.Collections.Generic;
 
@@ -66,12 +67,12 @@ namespace UnityEngine {
 			foreach (Collider c in Host.Components<Collider>()) {
 				if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.Raycast(ray, out hit, maxDistance)) hits.Add(hit);
 			}
-			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
 			return hits.ToArray();
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) {
 			RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
+			Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
 			hitInfo = hits.Length > 0 ? hits[0] : default(RaycastHit);
 			return hits.Length > 0;
 		}
