@@ -220,7 +220,7 @@ public class LevelController : MonoBehaviour {
 			}else if(mode == GameMode.Zombie){
 				if( chance <= zombieChance ){
 					return generateZombie();
-				}else if (chance <= characterChance) {
+				}else if (chance <= zombieChance + characterChance) {
 					return generateCharacter ();
 				} else {
 					generateEnemy ();

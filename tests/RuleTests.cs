@@ -77,6 +77,9 @@ public class RuleTests : Session {
 		Run("tap pause", "tap menu", "tap play", "tap zombie", "wait 8");
 		Assert.True(ZombieController.Zombies.Count >= 2);
 		Assert.NotEmpty(EnemyController.Enemies);
+		Scene.Field(typeof(LevelController), "generateTime").SetValue(Scene.Level, 0.01f);
+		Run("wait 5");
+		Assert.True(PersonController.Characters.Count > 1);
 	}
 
 	[Fact]
