@@ -102,7 +102,7 @@ public static class Scene {
 				"panicSFX", Clip("Panic", 1), "lastSFX", Clip("Last cry", 1.5f));
 			Host.AddResource("Prefabs/Characters/" + names[i], guard);
 		}
-		GameObject[] enemies = { Kidnapper("Kidnapper", 1, 10), Kidnapper("Brute", 2, 20) };
+		GameObject[] enemies = { Kidnapper("Kidnapper", 1, 10), Kidnapper("Brute", 2, 20), Kidnapper("Boss", 3, 30) };
 		GameObject zombie = Make("Zombie", prefabs);
 		zombie.tag = "Zombie";
 		zombie.AddComponent<Animator>().AddEvent("Attack", 0.5f, "attackTarget");

@@ -162,7 +162,7 @@ public class LevelController : MonoBehaviour {
 		} else {
 			maxType = 2;
 		}
-		int typeIndex = Random.Range (0, maxType);
+		int typeIndex = Random.Range (0, maxType + 1);
 		int pointIndex = Random.Range(0, spawnPoints.Length);
 
 		Vector3 pos = spawnPoints [pointIndex].transform.position;

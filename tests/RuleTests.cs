@@ -61,7 +61,7 @@ public class RuleTests : Session {
 	}
 
 	[Fact]
-	public void EachModeSpawnsItsOwnWavesAndBrutesComeAfterAMinute() {
+	public void EachModeSpawnsItsOwnWavesAndStrongerKidnappersJoinAtHalfAMinuteAndAMinute() {
 		Restart("Exp=200");
 		Play("survive");
 		Run("wait 8");
@@ -70,9 +70,12 @@ public class RuleTests : Session {
 		Assert.True(EnemyController.Enemies.Count >= 3);
 		Assert.All(EnemyController.Enemies, e => Assert.Equal("Kidnapper(Clone)", e.name));
 		Run("tap pause", "tap menu", "tap play", "tap survive");
-		Scene.Field(typeof(LevelController), "gameTimer").SetValue(Scene.Level, 60);
+		Scene.Field(typeof(LevelController), "gameTimer").SetValue(Scene.Level, 30);
 		Run("wait 8");
 		Assert.Contains(EnemyController.Enemies, e => e.name == "Brute(Clone)");
+		Scene.Field(typeof(LevelController), "gameTimer").SetValue(Scene.Level, 60);
+		Run("wait 12");
+		Assert.Contains(EnemyController.Enemies, e => e.name == "Boss(Clone)");
 
 		Run("tap pause", "tap menu", "tap play", "tap zombie", "wait 8");
 		Assert.True(ZombieController.Zombies.Count >= 2);
