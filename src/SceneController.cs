@@ -50,6 +50,7 @@ public class SceneController : MonoBehaviour {
 				return instantiate.scenes [i];
 			}
 		}
+		SelectScene(instantiate.selectIndex);
 		Debug.LogErrorFormat("ERROR: Can't find {0} scene.", name);
 		return null;
 	}

@@ -78,6 +78,7 @@ public class WeaponController : MonoBehaviour
 			}
 		}
 
+		SelectWeapon(instantiate.selectIndex);
 		Debug.LogErrorFormat ("ERROR: Can't find {0} weapon.", name);
 
 		return null;
