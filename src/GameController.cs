@@ -127,7 +127,7 @@ public class GameController : MonoBehaviour {
 	}
 
 	////////////////////////////////////////////
-	public static int AdjusiHelpers(int value = 1) {
+	public static int AdjustHelpers(int value = 1) {
 		if (instantiate == null) return -1;
 		
 		instantiate.helpers += value;

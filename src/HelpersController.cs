@@ -19,7 +19,7 @@ public class HelpersController : MonoBehaviour {
 		if(instantiate.helpers == null || instantiate.helpers.Length == 0) return null;
 		if(index < 0 || index >= instantiate.helpers.Length) return null;
  
-		GameController.AdjusiHelpers(instantiate.helpers[index].value);
+		GameController.AdjustHelpers(instantiate.helpers[index].value);
 		return instantiate.helpers[index];
 	}
 

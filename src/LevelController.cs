@@ -123,10 +123,10 @@ public class LevelController : MonoBehaviour {
 			PersonController.Characters [i].release ();
 		}
 	}
-	public void addCharater(){
+	public void addCharacter(){
 		if (helpersCount <= 0) return;
 		helpersCount--;
-		GameController.AdjusiHelpers (-1);
+		GameController.AdjustHelpers (-1);
 		generateCharacter ();
 	}
 	private GameObject[] getEnableCharacters(){

@@ -304,7 +304,7 @@ public class PersonController : MonoBehaviour {
 			charTarget.SetCharacter(this);		
 		}
 	}
-	public bool chechHit(){
+	public bool checkHit(){
 		Ray ray 				= new Ray( transform.position, transform.forward );
         RaycastHit[] hits 		= Physics.RaycastAll( ray, Mathf.Infinity);
 
@@ -362,7 +362,7 @@ public class PersonController : MonoBehaviour {
 		mTransform.rotation 		= Quaternion.Euler (r);
 
 		if (weapon.isReadyToShoot ()) {
-			if(chechHit()){
+			if(checkHit()){
 				adjustFear(-0.05f);
 			}else{
 				adjustFear(0.2f);

@@ -6,7 +6,7 @@ public class Shell : MonoBehaviour
 	#region Variables
 
 	private const float speedModifier = 100.0f;
-	private const float rotateMidifier = 360.0f;
+	private const float rotateModifier = 360.0f;
 	private const float lifeTime = 1.0f;
 
 	private Transform mTransform;
@@ -22,7 +22,7 @@ public class Shell : MonoBehaviour
 	public void init (float moveSpeed, float rotateSpeed)
 	{
 		this._moveSpeed = moveSpeed * speedModifier;
-		this._rotateSpeed = rotateSpeed * rotateMidifier;
+		this._rotateSpeed = rotateSpeed * rotateModifier;
 
 		this.mRigidbody.AddTorque (this._rotateSpeed, this._rotateSpeed, this._rotateSpeed);
 		this.mRigidbody.AddForce (this.mTransform.forward * this._moveSpeed);

@@ -38,7 +38,7 @@ public class UIGameMenu : MonoBehaviour
 	
 	public void AddCharacter()
 	{
-		this.levelController.addCharater();
+		this.levelController.addCharacter();
 	}
 
 	public void GoToWork()
