@@ -86,13 +86,13 @@ public class Bullet : MonoBehaviour
 			if (hits[index].transform.CompareTag("Zombie") &&
 			    count < _targets)
 			{
-				ZombieController z = hits[index].transform.GetComponent<ZombieController>();
+				ZombieController zombie = hits[index].transform.GetComponent<ZombieController>();
 				
-				if (z && !z.isDead)
+				if (zombie && !zombie.isDead)
 				{
 					this._endPosition = hits[index].point;
 					isHit = true;
-					z.hit(_damage);
+					zombie.hit(_damage);
 					
 					count++;
 				}

@@ -159,10 +159,10 @@ public class WeaponController : MonoBehaviour
 			}
 		}
 
-		WeaponItem[] sortedList = new WeaponItem[list.Count];
-		list.CopyTo(sortedList);
+		WeaponItem[] enableWeapons = new WeaponItem[list.Count];
+		list.CopyTo(enableWeapons);
 
-		return sortedList;
+		return enableWeapons;
 	}
 
 	public static WeaponItem[] GetWeapons()

@@ -71,9 +71,9 @@ public class ZombieController : MonoBehaviour
 		StartCoroutine (checkDistance ());
 	}
 	
-	public void hit(int value = 1, bool ignored = false)
+	public void hit(int value = 1, bool ignoreDead = false)
 	{
-		if (!ignored &&
+		if (!ignoreDead &&
 		    this.isDead)
 		{
 			return;
