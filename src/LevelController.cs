@@ -149,7 +149,7 @@ public class LevelController : MonoBehaviour {
 
 		Vector3 pos = spawnPoints [pointIndex].transform.position;
 		GameObject zombiePrefab = zombiesPrefabs[typeIndex];
-		GameObject zombie = Instantiate(zombiePrefab, pos, zombiePrefab.transform.rotation) as GameObject;
+		GameObject zombie = Instantiate(zombiePrefab, pos, zombiePrefab.transform.rotation);
 		return zombie;
 	}
 	private GameObject generateEnemy(){
@@ -167,7 +167,7 @@ public class LevelController : MonoBehaviour {
 
 		Vector3 pos = spawnPoints [pointIndex].transform.position;
 		GameObject enemyPrefab = enemiesPrefabs[typeIndex];
-		GameObject enemy = Instantiate(enemyPrefab, pos, enemyPrefab.transform.rotation) as GameObject;
+		GameObject enemy = Instantiate(enemyPrefab, pos, enemyPrefab.transform.rotation);
 		return enemy;
 	}
 	private GameObject generateCharacter(){
@@ -181,7 +181,7 @@ public class LevelController : MonoBehaviour {
 
 		Vector3 pos = spawnPoints [pointIndex].transform.position;
 		GameObject characterPrefab = charactersPrefabs[typeIndex];
-		GameObject character = Instantiate(characterPrefab, pos, characterPrefab.transform.rotation) as GameObject;
+		GameObject character = Instantiate(characterPrefab, pos, characterPrefab.transform.rotation);
 		PersonController person = character.GetComponent<PersonController>();
 		person.init ();
 		person.switchWeapon (WeaponController.GetWeapon(weaponID).type);
@@ -311,7 +311,7 @@ public class LevelController : MonoBehaviour {
 		GameObject prefab = charactersPrefabs [0];
 		WeaponItem weapon = WeaponController.GetSelectedWeapon ();
 
-		GameObject character = (GameObject)Instantiate (prefab, target.transform.position, prefab.transform.rotation);
+		GameObject character = Instantiate (prefab, target.transform.position, prefab.transform.rotation);
 		PersonController person = character.GetComponent<PersonController>();
 		person.init();
 		person.switchWeapon(weapon.type);

@@ -127,7 +127,7 @@ public class PersonController : MonoBehaviour {
 		}
 	}
 	public void explosion(){
-		GameObject effect = (GameObject)Instantiate (explosionFX, mTransform.position, mTransform.rotation);
+		GameObject effect = Instantiate (explosionFX, mTransform.position, mTransform.rotation);
 		Destroy (effect, 1);
 
 		if (EnemyController.Enemies != null) {

@@ -10,7 +10,7 @@ public class WFX_ParticleMeshBillboard : MonoBehaviour
     void Awake()
     {
         // Copy the mesh so vertex edits don't change the shared asset other renderers use.
-        mesh = (Mesh)Object.Instantiate(GetComponent<ParticleSystemRenderer>().mesh);
+        mesh = Object.Instantiate(GetComponent<ParticleSystemRenderer>().mesh);
         GetComponent<ParticleSystemRenderer>().mesh = mesh;
         vertices = new Vector3[mesh.vertices.Length];
         for (int i=0; i<vertices.Length; i++)

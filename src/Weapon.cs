@@ -104,7 +104,7 @@ public class Weapon : MonoBehaviour
 
             for (int j = 0; j < bulletsCount; j++)
             {
-                GameObject bullet = Instantiate(bulletPrefab, bulletSocket.position, bulletSocket.rotation) as GameObject;
+                GameObject bullet = Instantiate(bulletPrefab, bulletSocket.position, bulletSocket.rotation);
                 bullet.transform.LookAt(target);
 
                 Bullet bulletScript = bullet.GetComponent<Bullet>();
@@ -124,7 +124,7 @@ public class Weapon : MonoBehaviour
             StartCoroutine(_shoot());
             AudioController.PlaySound(shootSFX, 0f);
 
-            GameObject shell = Instantiate(shellPrefab, shellSocket.position, shellSocket.rotation) as GameObject;
+            GameObject shell = Instantiate(shellPrefab, shellSocket.position, shellSocket.rotation);
             Shell shellScript = shell.GetComponent<Shell>();
             // Speed and spin are each in [0, 1].
             float speed = UnityEngine.Random.value;
