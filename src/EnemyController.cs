@@ -151,8 +151,7 @@ public class EnemyController : MonoBehaviour {
 				AudioController.PlaySound(dropSFX, grabTime);
 			}
 			
-			float val = UnityEngine.Random.value;
-			mAnimator.SetFloat("DeathValue", val);
+			mAnimator.SetFloat("DeathValue", UnityEngine.Random.value);
 			
 			Destroy(gameObject, 3.0f);
 		}
@@ -223,13 +222,11 @@ public class EnemyController : MonoBehaviour {
 
 	////////////////////////////////////////////
 	private bool canGrabTarget() {
-		bool result = grabTarget != null
+		return grabTarget != null
 			&& !grabTarget.isPanic
 			&& !grabTarget.isDead
 			&& !grabTarget.isGrab
 			&& grabTarget.isIdle;
-
-		return result;
 	}
 
 	////////////////////////////////////////////

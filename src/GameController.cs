@@ -163,8 +163,7 @@ public class GameController : MonoBehaviour {
 			
 		for (int i = 0; i < instantiate.levels.Length; i++) {
 			if (instantiate.experience < instantiate.levels[i]) {
-				int level = (i + 1 < maxLevel ? i + 1 : maxLevel);
-				return level;
+				return (i + 1 < maxLevel ? i + 1 : maxLevel);
 			}
 		}
 		
@@ -224,8 +223,7 @@ public class GameController : MonoBehaviour {
 
 		if (PersonController.Characters != null 
 		&& PersonController.Characters.Count > 0 
-		&& Input.GetMouseButtonDown(0) 
-		&& PersonController.Characters != null && PersonController.Characters.Count > 0) {
+		&& Input.GetMouseButtonDown(0)) {
 			foreach (PersonController character in PersonController.Characters) {
 				characterIndex ++;
 				if(characterIndex >= PersonController.Characters.Count) characterIndex = 0;

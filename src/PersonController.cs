@@ -83,8 +83,7 @@ public class PersonController : MonoBehaviour {
 		health--;
 
 		if (health <= 0) {
-			bool isExplosion = explosionBonus.isEnable;
-			if(isExplosion){
+			if(explosionBonus.isEnable){
 				explosion();
 			}
 			health = 0;
@@ -102,8 +101,7 @@ public class PersonController : MonoBehaviour {
 
 		if (health <= 0) {
 			health = 0;
-			bool isExplosion = explosionBonus.isEnable;
-			if(isExplosion){
+			if(explosionBonus.isEnable){
 				explosion();
 			}
 			circleFX.SetActive(false);
